@@ -1,0 +1,14 @@
+namespace JalvoTra.Framework.Logging
+{
+	/// <summary>
+	/// Log levels
+	/// </summary>
+	public enum LogLevel
+	{
+		Debug,
+		Info,
+		Warn,
+		Error,
+		Off
+	}
+}
