@@ -43,7 +43,7 @@ public class GameManager : MonoBehaviour
 
 		// Awards are registered before GameLogic is created, because GameLogic reports progress on
 		// them. Every progress update is forwarded to the leaderboard.
-		_awardService = new AwardService( Application.persistentDataPath, EncryptionKey, JalvoTra.Framework.Security.EncryptionType.AES );
+		_awardService = new AwardService( Application.persistentDataPath, EncryptionKey, JalvoTra.Framework.Security.EncryptionType.AES256 );
         _awardService.Add(Award.NewAward("ShakeIt", string.Empty));
         _awardService.Add(Award.NewAward("Century", string.Empty));
         _awardService.Add(Award.NewAward("UnluckyForSome", string.Empty));

@@ -1,12 +1,13 @@
 using UnityEngine;
 using JalvoTra.AdMob;
 using JalvoTra.Framework;
+using JalvoTra.Framework.Events;
 
 /// <summary>
 /// Every Show method hides all six screens first, so exactly one is visible. All six references
 /// must be assigned.
 /// </summary>
-public class ScreenManager : MonoBehaviour
+public class ScreenManager : MonoBehaviour, IHandle<AdMobEvent>
 {
 	private static ILog _logger;
 
@@ -35,10 +36,25 @@ public class ScreenManager : MonoBehaviour
 
 	private void OnEnable()
 	{
+		EventAggregator.Subscribe( this );
 	}
 
 	private void OnDisable()
 	{
+		EventAggregator.Unsubscribe( this );
+	}
+
+	public void Handle( AdMobEvent message )
+	{
+		switch ( message.EventType )
+		{
+			case AdMobEventType.AdOpened:
+				HandleAdOpened();
+				break;
+			case AdMobEventType.AdClosed:
+				HandleAdClosed();
+				break;
+		}
 	}
 
 	private void HandleAdClosed()

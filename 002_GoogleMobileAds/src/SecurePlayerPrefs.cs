@@ -67,7 +67,7 @@ public sealed class SecurePlayerPrefs
   /// </summary>
   public static void SetPassword(string password)
   {
-    _instance._encryption.SetPassword(password, EncryptionType.AES256CBC);
+    _instance._encryption.SetPassword(password, EncryptionType.AES256);
   }
 
   /// <summary>
