@@ -203,12 +203,13 @@ namespace Tests
         }
 
         [Fact]
-        public void LogManagerHandsOutTheConfiguredProvider()
+        public void LogManagerHandsOutTheConfiguredProviderAndNullLoggerWritesNothing()
         {
             var original = LogManager.GetLogger;
             try
             {
-                Assert.IsType<NullLogger>(LogManager.GetLogger(typeof(LoggingTests)));
+                LogManager.GetLogger = type => new NullLogger();
+                Assert.Equal(string.Empty, Capture(() => LogManager.GetLogger(typeof(LoggingTests)).Error(new Exception("hidden"))));
                 LogManager.GetLogger = type => new ConsoleLogger(type);
                 Assert.IsType<ConsoleLogger>(LogManager.GetLogger(typeof(LoggingTests)));
             }
