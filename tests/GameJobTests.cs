@@ -144,6 +144,8 @@ namespace Tests
             Assert.Contains("GET READY", screen);
             Assert.Contains("| 3 |", Do("wait 0.8"));
             Assert.Contains("SCORE: 0 | LEVEL: 1 | BEST: 0", WaitFor(() => Prompt() != null));
+            var fill = float.Parse(Do("wait 1").Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture);
+            Assert.True(fill > 0f && fill < 1f, "timer fill " + fill);
 
             var prompts = new List<string>();
             for (var i = 1; i <= 5; i++)
@@ -274,6 +276,15 @@ namespace Tests
                 Assert.Contains("Audio: one shot " + char.ToLower(gesture[0]) + gesture.Substring(1), output);
             }
             Assert.StartsWith("== MainScreen", Do("press Home"));
+        }
+
+        [Fact]
+        public void AGestureFromIdleFiresTheTriggerAndOneDuringAGestureAnimationCrossfades()
+        {
+            Do("press Tutorial", "key LeftArrow", "key UpArrow");
+            var output = Output.ToString();
+            Assert.Contains("Animator Jester: trigger SwipeLeft", output);
+            Assert.Contains("Animator Jester: crossfade to SwipeUp", output);
         }
 
         [Fact]

@@ -106,7 +106,7 @@ public class GameScreen : MonoBehaviour
 				gesture.text = "GAME OVER";
 				break;
 			case GameState.InProgress:
-				float _percentageTimeRemaining = _gameManager.Game.GetPercentageTimeRemaining() / 100;
+				float _percentageTimeRemaining = _gameManager.Game.GetPercentageTimeRemaining() / 100f;
 				timer.fillAmount = _percentageTimeRemaining;
 				break;
 			case GameState.Paused:

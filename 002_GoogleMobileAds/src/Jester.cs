@@ -68,13 +68,13 @@ public class Jester : MonoBehaviour
     }
 
     /// <summary>
-    /// The result depends only on the Crossfade flag. True crossfades to the state by name; false
-    /// fires a trigger of the same name. The controller therefore needs both a state and a trigger
-    /// for each gesture name.
+    /// True when crossfade is enabled and a gesture animation is already playing: the gesture then
+    /// crossfades to the state by name. Otherwise it fires a trigger of the same name. The controller
+    /// therefore needs both a state and a trigger for each gesture name.
     /// </summary>
     private bool CanCrossFade()
     {
-        if ( Crossfade )
+        if ( Crossfade && IsPlaying() )
         {
             _logger.Debug( "Animation already playing and crossfade enabled playing with crossfade {0}", CrossFadeDuration );
             return true;
