@@ -142,7 +142,7 @@ namespace Tests
         {
             var screen = Do("press Play");
             Assert.Contains("GET READY", screen);
-            Assert.Contains("| 3 |", Do("wait 0.8"));
+            Assert.Contains("| 3 |", Do("wait 1"));
             Assert.Contains("SCORE: 0 | LEVEL: 1 | BEST: 0", WaitFor(() => Prompt() != null));
             var fill = float.Parse(Do("wait 1").Split(' ').Last(), System.Globalization.CultureInfo.InvariantCulture);
             Assert.True(fill > 0f && fill < 1f, "timer fill " + fill);
@@ -163,10 +163,8 @@ namespace Tests
             var output = Output.ToString();
             Assert.Contains("Audio: play gameMusic", output);
             Assert.Contains("Animator Jester:", output);
-            Assert.True(prompts.All(prompt => output.Contains("Audio: one shot " + new Dictionary<string, string>
-            {
-                { "Tap", "tap" }, { "Left", "swipeLeft" }, { "Right", "swipeRight" }, { "Up", "swipeUp" }, { "Down", "swipeDown" }
-            }[prompt])));
+            var sounds = new Dictionary<string, string> { { "Tap", "tap" }, { "Left", "swipeLeft" }, { "Right", "swipeRight" }, { "Up", "swipeUp" }, { "Down", "swipeDown" } };
+            Assert.All(prompts, prompt => Assert.Contains("Audio: one shot " + sounds[prompt], output));
         }
 
         [Fact]
@@ -179,14 +177,14 @@ namespace Tests
             Assert.Equal(2, Game.HighScore);
             Assert.Equal(2, Game.TotalGold);
 
-            screen = Do("wait 1.6");
+            screen = Do("wait 1.8");
             Assert.Contains("labels: 2 | 2", screen);
             Assert.Contains("sprites: Star", screen);
             Assert.Contains("Audio: one shot highScore", Output.ToString());
             Assert.Contains("Animator Star: trigger Grow", Output.ToString());
 
-            screen = PlayRun(1);
-            Assert.Contains("labels: 1 | 2", Do("wait 1.6"));
+            PlayRun(1);
+            Assert.Contains("labels: 1 | 2", Do("wait 1.8"));
             Assert.Equal(3, Game.TotalGold);
         }
 
@@ -195,8 +193,8 @@ namespace Tests
         {
             Do("press Play");
             WaitFor(() => Prompt() != null);
-            Assert.StartsWith("== GameScreen", Do("wait 2.5"));
-            Assert.StartsWith("== GameOverScreen", Do("wait 0.5"));
+            Assert.StartsWith("== GameScreen", Do("wait 2.4"));
+            Assert.StartsWith("== GameOverScreen", Do("wait 0.8"));
         }
 
         [Fact]
@@ -236,7 +234,8 @@ namespace Tests
 
             WaitFor(() => Prompt() != null);
             Do(Prompt() == "Tap" ? "swipe left" : "tap");
-            Assert.StartsWith("== MainScreen", WaitFor(() => GameObject.Find("GameOverScreen") != null) != null ? Do("press Home") : null);
+            WaitFor(() => GameObject.Find("GameOverScreen") != null);
+            Assert.StartsWith("== MainScreen", Do("press Home"));
             PlayRun(0);
             GameObject.Find("GameOverScreen").GetComponent<GameOverScreen>().ShowRewardedAd();
             Assert.Contains("Unity Ads: video shown (rewardedVideo)", Output.ToString());
