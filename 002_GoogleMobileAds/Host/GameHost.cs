@@ -116,7 +116,7 @@ namespace Host
             return string.Join(Environment.NewLine, lines) + (timer == null ? string.Empty : string.Format(CultureInfo.InvariantCulture, "{0}timer: {1:0.00}", Environment.NewLine, timer.GetComponent<UISprite>().fillAmount));
         }
 
-        public void Wait(float seconds)
+        private static void Wait(float seconds)
         {
             var until = DateTime.UtcNow.AddSeconds(seconds);
             while (DateTime.UtcNow < until)

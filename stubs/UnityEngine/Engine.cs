@@ -86,6 +86,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
 
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 }

@@ -47,7 +47,7 @@ namespace UnityEngine
             get { return (float)Math.Sqrt(sqrMagnitude); }
         }
 
-        public static Vector3 Scale(Vector3 a, Vector3 b)
+        internal static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
         }
