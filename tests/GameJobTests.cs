@@ -128,6 +128,10 @@ namespace Tests
         {
             Assert.Contains("ButtonIconSoundOff", Do("press Sound"));
             Assert.Contains("Audio: stop menuMusic", Output.ToString());
+            var heard = Output.ToString().Length;
+            Do("press Sound", "press Info", "press Home");
+            Assert.Contains("Audio: play menuMusic", Output.ToString().Substring(heard));
+            Do("press Sound");
 
             Restart();
             Assert.Contains("ButtonIconSoundOff", Do("wait 0.1"));
@@ -259,6 +263,9 @@ namespace Tests
             Assert.InRange(Game.Game.GetPercentageTimeRemaining(), 80, 100);
             Assert.Contains("SCORE: 2", Answer());
 
+            Assert.StartsWith("== PausedScreen", Do("press Pause"));
+            Assert.Contains("WELCOME BACK", Do("press Resume"));
+            WaitFor(() => Game.Game.GameState == GameState.InProgress);
             Do("background", "foreground");
             Assert.StartsWith("== MainScreen", Do("press Home"));
         }

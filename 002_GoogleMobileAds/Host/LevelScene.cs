@@ -51,6 +51,14 @@ namespace Host
             game.timer = Add<UISprite>("Timer", game.gameObject);
             game.jester = gameManager.jester.gameObject;
             game.pauseButton = Button("Pause", game);
+            // The scene wires the Pause button; it acts on release over the button, as the other buttons do.
+            UIEventListener.Get(game.pauseButton).onPress += (go, isDown) =>
+            {
+                if (!isDown && UICamera.lastHit.collider == go.GetComponent<Collider>())
+                {
+                    gameManager.Pause();
+                }
+            };
             foreach (var prompt in new[] { "Tap", "Up", "Down", "Left", "Right", "Shake", "Shake2" })
             {
                 Add<UISprite>(prompt, game.gameObject);

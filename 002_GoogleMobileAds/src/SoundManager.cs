@@ -55,6 +55,7 @@ public class SoundManager : MonoBehaviour
 			_music.volume = 0f;
 			_music.Stop();
 			_gameMusicPlaying = false;
+			_menuMusicPlaying = false;
 			_gameMusicFadingIn = false;
 		}
 	}
