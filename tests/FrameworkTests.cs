@@ -113,6 +113,25 @@ namespace Tests
             string garbled;
             Assert.False(wrong.TryDecrypt(cipher, out garbled) && garbled == "HighScore=42");
         }
+
+        [Fact]
+        public void WithoutATypeAes256IsUsed()
+        {
+            IEncryption byDefault = new Encryption();
+            byDefault.SetPassword("right");
+            string cipher, plain;
+            Assert.True(byDefault.TryEncrypt("HighScore=42", out cipher));
+            IEncryption aes256 = new Encryption();
+            aes256.SetPassword("right", EncryptionType.AES256);
+            Assert.True(aes256.TryDecrypt(cipher, out plain));
+
+            var folder = Path.Combine(Path.GetTempPath(), "awards-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            var awards = new AwardService(folder, "right");
+            awards.Add(Award.NewAward("Century"));
+            awards.Save();
+            Assert.True(aes256.TryDecrypt(File.ReadAllText(Path.Combine(folder, "awards.enc")), out plain));
+        }
     }
 
     public class BinarySerializerTests
@@ -125,9 +144,10 @@ namespace Tests
             public DateTime When { get; set; }
             public Guid Id { get; set; }
             public bool Flag { get; set; }
+            public int Twice { get { return Count * 2; } }
         }
 
-        private readonly IBinarySerializer _serializer = new BinarySerializer();
+        private readonly BinarySerializer _serializer = new BinarySerializer();
 
         [Fact]
         public void CustomObjectsRoundTrip()
@@ -137,7 +157,10 @@ namespace Tests
             Assert.Equal(sample.Name, copy.Name);
             Assert.Equal(sample.Count, copy.Count);
             Assert.Equal(sample.Ratio, copy.Ratio);
-            Assert.Equal(sample.When, copy.When.ToUniversalTime());
+            Assert.Equal(sample.When, copy.When);
+            Assert.Equal(DateTimeKind.Utc, copy.When.Kind);
+            Assert.Equal(DateTimeKind.Utc, _serializer.DeserializeObject<DateTime>(_serializer.SerializeObject(sample.When)).Kind);
+            Assert.Equal(14, copy.Twice);
             Assert.Equal(sample.Id, copy.Id);
             Assert.True(copy.Flag);
         }
@@ -146,6 +169,8 @@ namespace Tests
         public void DictionariesListsAndCollectionsRoundTrip()
         {
             var mixed = new Dictionary<string, object> { { "text", "a" }, { "number", 3L }, { "none", null }, { "sample", new Sample { Name = "b" } } };
+            Assert.Throws<InvalidOperationException>(() => _serializer.DeserializeDictionary(_serializer.SerializeDictionary(mixed)));
+            _serializer.KnownTypes.Add(typeof(Sample));
             var mixedCopy = _serializer.DeserializeDictionary(_serializer.SerializeDictionary(mixed));
             Assert.Equal("a", mixedCopy["text"]);
             Assert.Equal(3L, mixedCopy["number"]);
@@ -241,12 +266,12 @@ namespace Tests
                 });
                 server.Start();
 
-                var response = new RestService { Endpoint = string.Format("http://127.0.0.1:{0}/api/", port) }.PostString("scores", "a+b");
+                var response = new RestService { Endpoint = string.Format("http://127.0.0.1:{0}/api/", port) }.PostString("scores", "a+b&c=d%");
                 server.Join(5000);
 
                 Assert.Equal(Status.Success, response.Status);
                 Assert.Equal("ok", response.Message);
-                Assert.Equal("=a%2Bb /api/scores", received);
+                Assert.Equal("=a%2Bb%26c%3Dd%25 /api/scores", received);
             }
         }
 

@@ -285,6 +285,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ASwipeWhoseTouchIsCanceledIsDroppedAndTheNextTouchIsATap()
+        {
+            Do("press Tutorial");
+            foreach (var phase in new[] { TouchPhase.Began, TouchPhase.Moved, TouchPhase.Canceled })
+            {
+                Input.touches = new[] { new Touch { phase = phase, position = new Vector2(phase == TouchPhase.Began ? 320 : 420, 480) } };
+                Engine.Frame();
+            }
+            Input.touches = new Touch[0];
+            Do("tap");
+            Assert.DoesNotContain("one shot swipeRight", Output.ToString());
+            Assert.Contains("Audio: one shot tap", Output.ToString());
+        }
+
+        [Fact]
         public void AGestureFromIdleFiresTheTriggerAndOneDuringAGestureAnimationCrossfades()
         {
             Do("press Tutorial", "key LeftArrow", "key UpArrow");

@@ -138,6 +138,12 @@ public class GestureDetector : MonoBehaviour
 
                     break;
                 }
+                case TouchPhase.Canceled:
+                {
+                    // The system took the touch: a swipe recorded on it is dropped, not sent.
+                    _gestureDetected = Gesture.None;
+                    break;
+                }
             }
         }
     }

@@ -128,7 +128,7 @@ public class InfoScreen : MonoBehaviour
 		{
 			if(copyright.transform.position.y < -1.5f)
 			{
-				scrollView.MoveRelative(Vector3.up * (Time.deltaTime + 100f));
+				scrollView.MoveRelative(Vector3.up * (Time.deltaTime * 100f));
 			}
 			else
 			{

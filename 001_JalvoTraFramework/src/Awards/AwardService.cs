@@ -28,7 +28,7 @@ namespace JalvoTra.Framework.Awards
         /// <param name="password">the password to the awards file. If the password is incorrect, then the awards will
         /// obviously fail to decrypt properly, resulting in the file being overwritten when the save method is called.</param>
         /// <param name="encryptionType">The type of encryption to use</param>
-        public AwardService(string dataPath, string password, Security.EncryptionType encryptionType = Security.EncryptionType.DES64)
+        public AwardService(string dataPath, string password, Security.EncryptionType encryptionType = Security.EncryptionType.AES256)
         {
             // validate input
             if (string.IsNullOrEmpty(dataPath))

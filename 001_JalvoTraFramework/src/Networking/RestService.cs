@@ -31,7 +31,7 @@ namespace JalvoTra.Framework.Networking
                 httpWebRequest.ContentType = "application/x-www-form-urlencoded";
 
                 // post the request
-                Byte[] byteArray = Encoding.UTF8.GetBytes("=" + request.Replace("+", "%2B"));
+                Byte[] byteArray = Encoding.UTF8.GetBytes("=" + WebUtility.UrlEncode(request));
                 httpWebRequest.ContentLength = byteArray.Length;
                 using (Stream webStream = httpWebRequest.GetRequestStream())
                 {

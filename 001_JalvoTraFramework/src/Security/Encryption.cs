@@ -13,7 +13,7 @@ namespace JalvoTra.Framework.Security
 		private string _password;
 		private EncryptionType _encryptionType;
 
-		public void SetPassword(string password, EncryptionType encryptionType = EncryptionType.DES64)
+		public void SetPassword(string password, EncryptionType encryptionType = EncryptionType.AES256)
 		{
 			if (string.IsNullOrEmpty(password))
 				throw new ArgumentNullException("password");
@@ -61,6 +61,7 @@ namespace JalvoTra.Framework.Security
 			var salt = this.GetUniqueString(SaltLength);
 			var derivedKey = this.GenerateKeyFromPasswordAndSalt(_password, salt);
 
+			using (rij)
 			using (var memoryStream = new MemoryStream())
 			using (var cryptoStream = new CryptoStream(memoryStream, rij.CreateEncryptor(derivedKey, iv), CryptoStreamMode.Write))
 			{
@@ -162,6 +163,7 @@ namespace JalvoTra.Framework.Security
 
 			var rij = new DESCryptoServiceProvider();
 
+			using (rij)
 			using (var memoryStream = new MemoryStream())
 			{
 				var cipherBytes = Convert.FromBase64String(textWithoutSalt);
@@ -241,8 +243,8 @@ namespace JalvoTra.Framework.Security
 
 			// get RNG and fill with random bytes
 			var randomSalt = new byte[length];
-			var random = new RNGCryptoServiceProvider();
-			random.GetBytes(randomSalt);
+			using (var random = new RNGCryptoServiceProvider())
+				random.GetBytes(randomSalt);
 
 			// Convert bytes to base64 and remove characters that cause URL issues
 			var saltString = Convert.ToBase64String(randomSalt);

@@ -13,7 +13,7 @@ namespace JalvoTra.Framework.Security
 		/// <summary>
 		/// Set the password to use for encrypt and decrypt. This must be called before the Encrypt or Decrypt methods
 		/// </summary>
-		void SetPassword(string password, EncryptionType encryptionType = EncryptionType.DES64);
+		void SetPassword(string password, EncryptionType encryptionType = EncryptionType.AES256);
 
 		/// <summary>
 		/// Encrypt the odt only returning an odt of true or false if the encryption output was  successful or not

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 
@@ -33,6 +34,11 @@ namespace JalvoTra.Framework.Serialization
 		}
 
 		#endregion
+
+		/// <summary>
+		///     The types that a serialized dictionary may name for its custom values; no other type is created from the bytes
+		/// </summary>
+		public ICollection<Type> KnownTypes { get; } = new HashSet<Type>();
 
 		/// <summary>
 		///     Serialize passed value to bytes
@@ -107,7 +113,8 @@ namespace JalvoTra.Framework.Serialization
 					        var properties = tType.GetProperties();
 					        var dictionary = new Dictionary<string, object>();
 					        foreach (var property in properties)
-						        dictionary.Add(property.Name, property.GetValue(value, null));
+						        if (property.GetIndexParameters().Length == 0)
+							        dictionary.Add(property.Name, property.GetValue(value, null));
 
 					        return this.SerializeDictionary(dictionary);
 				        }
@@ -168,7 +175,7 @@ namespace JalvoTra.Framework.Serialization
 				        case DataType.String:
 					        return reader.ReadString();
 				        case DataType.DateTime:
-					        return DateTime.Parse(reader.ReadString());
+					        return DateTime.Parse(reader.ReadString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind);
 				        case DataType.Guid:
 					        return new Guid(reader.ReadString());
 				        case DataType.Custom:
@@ -178,7 +185,7 @@ namespace JalvoTra.Framework.Serialization
 					        foreach (var kvp in dictionary)
 					        {
 						        var prop = type.GetProperty(kvp.Key);
-						        if (prop != null)
+						        if (prop != null && prop.CanWrite)
 							        prop.SetValue(instance, kvp.Value, null);
 					        }
 
@@ -401,7 +408,7 @@ namespace JalvoTra.Framework.Serialization
 							dictionary.Add(key, reader.ReadString());
 							break;
 						case DataType.DateTime:
-							dictionary.Add(key, DateTime.Parse(reader.ReadString()));
+							dictionary.Add(key, DateTime.Parse(reader.ReadString(), CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind));
 							break;
 						case DataType.Null:
 							dictionary.Add(key, null);
@@ -417,6 +424,8 @@ namespace JalvoTra.Framework.Serialization
 							var valBytes = reader.ReadBytes(length);
 
 							var type = Type.GetType(className);
+							if (type == null || !KnownTypes.Contains(type))
+								throw new InvalidOperationException("Failed to deserialize, not a known type: " + className);
 							dictionary.Add(key, DeserializeObject(valBytes, type));
 							break;
 					}
