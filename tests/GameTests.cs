@@ -109,7 +109,7 @@ namespace Tests
         }
     }
 
-    public class GameJobTests : HostTest
+    public class GameTests : HostTest
     {
         [Fact]
         public void LaunchShowsTheMainScreenWithMusicAndABanner()
