@@ -22,7 +22,7 @@ namespace JalvoTra.Framework.Security
 			_encryptionType = encryptionType;
 		}
 
-		/// Encrypt odt and only return a boolean depending on if it was successful or not
+		/// Encrypt the text and only return a boolean depending on if it was successful or not
 		public bool TryEncrypt(string plainText, out string cipherText)
 		{
 			try
@@ -52,18 +52,18 @@ namespace JalvoTra.Framework.Security
 
 			var rawBytes = Encoding.UTF8.GetBytes(plainText);
 
-			// Create rij for generation IV
-			var rij = new DESCryptoServiceProvider();
-			rij.GenerateIV();
-			var iv = rij.IV;
+			// Create the DES provider to generate the IV
+			var des = new DESCryptoServiceProvider();
+			des.GenerateIV();
+			var iv = des.IV;
 
 			// Generate salt and derived key
 			var salt = this.GetUniqueString(SaltLength);
 			var derivedKey = this.GenerateKeyFromPasswordAndSalt(_password, salt);
 
-			using (rij)
+			using (des)
 			using (var memoryStream = new MemoryStream())
-			using (var cryptoStream = new CryptoStream(memoryStream, rij.CreateEncryptor(derivedKey, iv), CryptoStreamMode.Write))
+			using (var cryptoStream = new CryptoStream(memoryStream, des.CreateEncryptor(derivedKey, iv), CryptoStreamMode.Write))
 			{
 				cryptoStream.Write(rawBytes, 0, rawBytes.Length);
 				cryptoStream.FlushFinalBlock();
@@ -127,7 +127,7 @@ namespace JalvoTra.Framework.Security
 			}
 		}
 
-		/// Decrypt odt and only return a boolean depending on if it was successful or not
+		/// Decrypt the text and only return a boolean depending on if it was successful or not
 		public bool TryDecrypt(string cipherText, out string plainText)
 		{
 			try
@@ -161,13 +161,13 @@ namespace JalvoTra.Framework.Security
 			var textWithoutSalt = cipherText.Substring(SaltLength, cipherText.Length - SaltLength);
 
 
-			var rij = new DESCryptoServiceProvider();
+			var des = new DESCryptoServiceProvider();
 
-			using (rij)
+			using (des)
 			using (var memoryStream = new MemoryStream())
 			{
 				var cipherBytes = Convert.FromBase64String(textWithoutSalt);
-				var ivBytes = new byte[rij.IV.Length];
+				var ivBytes = new byte[des.IV.Length];
 				var encryptedBytes = cipherBytes.Length - ivBytes.Length;
 
 				var encryptedData = new byte[encryptedBytes];
@@ -175,7 +175,7 @@ namespace JalvoTra.Framework.Security
 				Buffer.BlockCopy(cipherBytes, 0, ivBytes, 0, ivBytes.Length);
 				Buffer.BlockCopy(cipherBytes, ivBytes.Length, encryptedData, 0, encryptedBytes);
 
-				var crypt = rij.CreateDecryptor(derivedKey, ivBytes);
+				var crypt = des.CreateDecryptor(derivedKey, ivBytes);
 
 				using (var cryptoStream = new CryptoStream(memoryStream, crypt, CryptoStreamMode.Write))
 				{

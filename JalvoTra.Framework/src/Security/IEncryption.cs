@@ -16,12 +16,12 @@ namespace JalvoTra.Framework.Security
 		void SetPassword(string password, EncryptionType encryptionType = EncryptionType.AES256);
 
 		/// <summary>
-		/// Encrypt the odt only returning an odt of true or false if the encryption output was  successful or not
+		/// Encrypt the text only returning a value of true or false if the encryption output was  successful or not
 		/// </summary>
 		bool TryEncrypt(string plainText, out string cipherText);
 
 		/// <summary>
-		/// Decrypt the odt only returning an odt of true or false if the decryption output was  successful or not
+		/// Decrypt the text only returning a value of true or false if the decryption output was  successful or not
 		/// </summary>
 		bool TryDecrypt(string cipherText, out string plainText);
 

@@ -132,8 +132,7 @@ namespace JalvoTra.Framework.Serialization
 		/// <returns>instance of T</returns>
 		public T DeserializeObject<T>(byte[] bytes)
 		{
-			Type type = typeof (T);
-			return (T)DeserializeObject(bytes, type);
+			return (T)DeserializeObject(bytes, typeof(T));
 		}
 
 		public object DeserializeObject(byte[] bytes, Type type)
@@ -215,8 +214,7 @@ namespace JalvoTra.Framework.Serialization
 				{
 					writer.Write(kvp.Key);
 
-					object value = kvp.Value;
-					var bytes = this.SerializeObject(value);
+					var bytes = this.SerializeObject(kvp.Value);
 
 					writer.Write(bytes.Length);
 					writer.Write(bytes, 0, bytes.Length);
