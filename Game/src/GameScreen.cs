@@ -106,8 +106,7 @@ public class GameScreen : MonoBehaviour
 				gesture.text = "GAME OVER";
 				break;
 			case GameState.InProgress:
-				float _percentageTimeRemaining = _gameManager.Game.GetPercentageTimeRemaining() / 100f;
-				timer.fillAmount = _percentageTimeRemaining;
+				timer.fillAmount = _gameManager.Game.GetPercentageTimeRemaining() / 100f;
 				break;
 			case GameState.Paused:
 				timer.fillAmount = 1;

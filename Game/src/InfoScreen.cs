@@ -34,58 +34,57 @@ public class InfoScreen : MonoBehaviour
 		_gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		_soundManager = GameObject.Find("SoundManager").GetComponent<SoundManager>();
 		_screenManager = GameObject.Find("ScreenManager").GetComponent<ScreenManager>();
-		_gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 
 		version.text = string.Format("VERSION {0}", _gameManager.GameVersion);
 		copyright.text = copyright.text.Replace("[YEAR]", DateTime.Now.Year.ToString());
 
-		var _creditFile = Resources.Load("CREDITS") as TextAsset;
-		var _creditReader = new StringReader(_creditFile.text);
+		var creditFile = Resources.Load("CREDITS") as TextAsset;
+		var creditReader = new StringReader(creditFile.text);
 
-		float _yPos = 125f;
+		float yPos = 125f;
 
 		try
 		{
-			while(_creditReader.Peek() > -1)
+			while(creditReader.Peek() > -1)
 			{
-				var _line = _creditReader.ReadLine().ToUpper();
+				var line = creditReader.ReadLine().ToUpper();
 
-				if(_line.StartsWith("#"))
+				if(line.StartsWith("#"))
 				{
-					var _label = NGUITools.AddChild<UILabel>(creditContainer.gameObject);
-					_label.trueTypeFont = creditHeading;
-					_label.effectStyle = UILabel.Effect.None;
-					_label.overflowMethod = UILabel.Overflow.ResizeFreely;
-					_label.fontSize = 16;
-					_label.text = _line.TrimStart(new []{'#'});
-					_label.transform.localPosition = new Vector3(0, _yPos * -1);
-					_label.effectStyle = UILabel.Effect.Shadow;
-					_label.effectDistance = new Vector2(0.5f, 0.5f);
-					_label.keepCrispWhenShrunk = UILabel.Crispness.Always;
+					var label = NGUITools.AddChild<UILabel>(creditContainer.gameObject);
+					label.trueTypeFont = creditHeading;
+					label.effectStyle = UILabel.Effect.None;
+					label.overflowMethod = UILabel.Overflow.ResizeFreely;
+					label.fontSize = 16;
+					label.text = line.TrimStart(new []{'#'});
+					label.transform.localPosition = new Vector3(0, yPos * -1);
+					label.effectStyle = UILabel.Effect.Shadow;
+					label.effectDistance = new Vector2(0.5f, 0.5f);
+					label.keepCrispWhenShrunk = UILabel.Crispness.Always;
 				}
 				else
 				{
-					var _label = NGUITools.AddChild<UILabel>(creditContainer.gameObject);
-					_label.trueTypeFont = credit;
-					_label.effectStyle = UILabel.Effect.None;
-					_label.overflowMethod = UILabel.Overflow.ResizeFreely;
-					_label.fontSize = 18;
-					_label.fontStyle = FontStyle.Bold;
-					_label.text = _line;
-					_label.transform.localPosition = new Vector3(0, _yPos * -1);
-					_label.effectStyle = UILabel.Effect.Shadow;
-					_label.effectDistance = new Vector2(0.5f, 0.5f);
-					_label.keepCrispWhenShrunk = UILabel.Crispness.Always;
+					var label = NGUITools.AddChild<UILabel>(creditContainer.gameObject);
+					label.trueTypeFont = credit;
+					label.effectStyle = UILabel.Effect.None;
+					label.overflowMethod = UILabel.Overflow.ResizeFreely;
+					label.fontSize = 18;
+					label.fontStyle = FontStyle.Bold;
+					label.text = line;
+					label.transform.localPosition = new Vector3(0, yPos * -1);
+					label.effectStyle = UILabel.Effect.Shadow;
+					label.effectDistance = new Vector2(0.5f, 0.5f);
+					label.keepCrispWhenShrunk = UILabel.Crispness.Always;
 
-					_lastLabel = _label;
+					_lastLabel = label;
 				}
 
-				_yPos += spacing;
+				yPos += spacing;
 			}
 		}
 		finally
 		{
-		   	_creditReader.Dispose();
+		   	creditReader.Dispose();
 		}
 
 		creditContainer.height = (int)(_lastLabel.transform.localPosition.y * -1f + Screen.height) * 2;

@@ -18,9 +18,8 @@ public class Leaderboard
     public static bool IsAuthenticated()
     {
         // Always false, whatever the platform.
-        bool isAuthenticated = false;
         _logger.Debug("Called IsAuthenticated but not running because not an iPhone");
-        return isAuthenticated;
+        return false;
     }
 
     /// <summary>

@@ -22,8 +22,6 @@ public class Level
     public GestureType GetRandomGesture()
     {
         // Next's upper bound is exclusive, so each listed gesture is equally likely.
-        var randomNum =_randomNumber.Next( 0, Gestures.Count() );
-        var gesture = Gestures.ElementAt( randomNum );
-        return gesture;
+        return Gestures.ElementAt( _randomNumber.Next( 0, Gestures.Count() ) );
     }
 }

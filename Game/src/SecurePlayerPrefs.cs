@@ -136,8 +136,7 @@ public sealed class SecurePlayerPrefs
       try
       {
         // Malformed text is logged and read as Guid.Empty instead of throwing.
-        var theGuid = new Guid(guid);
-        return theGuid;
+        return new Guid(guid);
       }
       catch (Exception ex)
       {

@@ -193,11 +193,11 @@ public class SoundManager : MonoBehaviour
 	{
 		if(_gameMusicFadingIn && IsSoundOn)
 		{
-			float _volume = _music.volume += FadeInSpeed * Time.deltaTime;
+			float volume = _music.volume += FadeInSpeed * Time.deltaTime;
 			
-			if(_volume < MaxMusicVolume)
+			if(volume < MaxMusicVolume)
 			{
-				_music.volume = _volume;
+				_music.volume = volume;
 			}
 			else
 			{
