@@ -214,7 +214,7 @@ namespace Tests
             {
                 gestures[Prompt()]();
             }
-            Do("swipe up", "swipe down", "wait 0.1");
+            Do(Prompt() == "Tap" ? "swipe left" : "tap", "wait 0.1");
             Assert.Contains("Called ReportProgress but not running because not an iPhone", Output.ToString());
             Restart();
             Do("quit");
